@@ -1,0 +1,7 @@
+/// <summary>
+/// Implementors put their scene setup in Initialization.
+/// </summary>
+public interface ISceneManager
+{
+    void Initialization();
+}

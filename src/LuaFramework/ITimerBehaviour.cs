@@ -1,0 +1,10 @@
+namespace LuaFramework
+{
+    /// <summary>
+    /// Implementors put their timed work in TimerUpdate.
+    /// </summary>
+    public interface ITimerBehaviour
+    {
+        void TimerUpdate();
+    }
+}
