@@ -1,4 +1,3 @@
-using AbModelSpace;
 using UnityEngine;
 using LuaFramework;
 using UnityEngine.SceneManagement;

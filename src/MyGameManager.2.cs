@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// 全局管理器——单例 
 /// </summary>
-public class MyGameManager : MonoBehaviour
+public partial class MyGameManager : MonoBehaviour
 {
     private static MyGameManager instance;
 
@@ -91,15 +91,5 @@ public class MyGameManager : MonoBehaviour
             OnCallPreTipWindowHandler += value;
         }
         remove { OnCallPreTipWindowHandler -= value; }
-    }
-
-    public void ChangeScreenToLandscape()
-    {
-        Screen.orientation = ScreenOrientation.LandscapeLeft;
-    }
-
-    public void ChangeScreenToPortrait()
-    {
-        Screen.orientation = ScreenOrientation.Portrait;
     }
 }

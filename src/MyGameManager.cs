@@ -6,21 +6,8 @@ using LuaInterface;
 /// When all initialization is done, This script is to start the Game
 /// </summary>
 /// 
-public class MyGameManager : MonoBehaviour
+public partial class MyGameManager : MonoBehaviour
 {
-
-    #region Public Variables
-
-    // Static instance, other classes can access this script by this
-    public static MyGameManager Instance { get; private set; }
-
-    // This event is responsible for calling Lua function which will show or hide TipWindow, must be bound to "CallMainTipWindow" in Lua
-    public event Action OnCallMainTipWindow;
-    // This event is responsible for calling Lua function which will show or hide TipPre in Shi Tu1 / Shi Tu2, must be bound to "CallPreTipWindow" in Lua
-    public event Action OnCallPreTipWindow;
-
-
-    #endregion
 
     #region Private Fields
 
@@ -31,22 +18,9 @@ public class MyGameManager : MonoBehaviour
 
     #endregion
 
-    /// <summary>
-    /// Quit Application
-    /// </summary>
-    public static void QuitApplication()
-    {
-        // Application.Quit is ignored in the Editor, so this only ends a built player.
-        Application.Quit();
-    }
-
     // Use this for initialization
     void Start()
     {
-        // This is set in Start, not Awake, so Instance is still null for any script that reads it
-        // earlier, such as in its own Awake.
-        Instance = this;
-
         #region Platform
 
         // Check Platform

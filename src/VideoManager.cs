@@ -1,4 +1,3 @@
-using FrameWork;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,0 +1,51 @@
+using System;
+using LuaInterface;
+
+public class UnityEngine_UI_TextWrap
+{
+	public static void Register(LuaState L)
+	{
+		L.BeginClass(typeof(UnityEngine.UI.Text), typeof(UnityEngine.UI.MaskableGraphic));
+		L.RegVar("text", get_text, set_text);
+		L.EndClass();
+	}
+
+
+	[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
+	static int get_text(IntPtr L)
+	{
+		object o = null;
+
+		try
+		{
+			o = ToLua.ToObject(L, 1);
+			UnityEngine.UI.Text obj = (UnityEngine.UI.Text)o;
+			string ret = obj.text;
+			LuaDLL.lua_pushstring(L, ret);
+			return 1;
+		}
+		catch (Exception e)
+		{
+			return LuaDLL.toluaL_exception(L, e, o, "attempt to index text on a nil value");
+		}
+	}
+
+	[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
+	static int set_text(IntPtr L)
+	{
+		object o = null;
+
+		try
+		{
+			o = ToLua.ToObject(L, 1);
+			UnityEngine.UI.Text obj = (UnityEngine.UI.Text)o;
+			string arg0 = ToLua.CheckString(L, 2);
+			obj.text = arg0;
+			return 0;
+		}
+		catch (Exception e)
+		{
+			return LuaDLL.toluaL_exception(L, e, o, "attempt to index text on a nil value");
+		}
+	}
+}

@@ -1,0 +1,195 @@
+// Stand-in for the Unity engine's UI and event system (the engine is not available outside Unity; nothing is
+// rendered): graphics hold their state, ScrollRect moves its content, EventSystem answers pointer-over-UI.
+using System.Linq;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1;
+    }
+
+    public class Canvas : Behaviour
+    {
+        /// <summary>The stand-in draws nothing, so no canvas holds pending work to flush.</summary>
+        public static void ForceUpdateCanvases()
+        {
+        }
+    }
+
+    public enum ScaleMode
+    {
+        StretchToFill,
+        ScaleAndCrop,
+        ScaleToFit
+    }
+
+    public static class RectTransformUtility
+    {
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
+        {
+            return cam.WorldToScreenPoint(worldPoint);
+        }
+
+        /// <summary>Screen-space canvas: UI positions are screen pixels, so the local point is the offset from the rect's position.</summary>
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = screenPoint - (Vector2)rect.position;
+            return true;
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : MonoBehaviour
+    {
+        public bool raycastTarget = true;
+
+        public virtual Texture mainTexture { get { return null; } }
+    }
+
+    public class MaskableGraphic : Graphic
+    {
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture { get; set; }
+
+        public override Texture mainTexture { get { return texture; } }
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite { get; set; }
+        public float fillAmount { get; set; } = 1;
+
+        public override Texture mainTexture { get { return sprite == null ? null : sprite.texture; } }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public string text { get; set; }
+    }
+
+    public class Toggle : MonoBehaviour
+    {
+        public bool isOn { get; set; }
+    }
+
+    public class AspectRatioFitter : MonoBehaviour
+    {
+        public float aspectRatio { get; set; } = 1;
+    }
+
+    /// <summary>Its own rect is the viewport; dragging moves the content, kept within its scroll range.</summary>
+    public class ScrollRect : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    {
+        public RectTransform content;
+        public bool horizontal = true;
+        public bool vertical = true;
+
+        private float HiddenWidth
+        {
+            get { return content.sizeDelta.x - ((RectTransform)transform).sizeDelta.x; }
+        }
+
+        /// <summary>0 shows the content's left end, 1 its right end.</summary>
+        public float horizontalNormalizedPosition
+        {
+            get { return HiddenWidth <= 0 ? 0 : -content.anchoredPosition.x / HiddenWidth; }
+            set { content.anchoredPosition = new Vector2(-Mathf.Clamp(value, 0, 1) * System.Math.Max(0, HiddenWidth), content.anchoredPosition.y); }
+        }
+
+        public void OnBeginDrag(PointerEventData eventData)
+        {
+        }
+
+        public void OnDrag(PointerEventData eventData)
+        {
+            var p = content.anchoredPosition;
+            if (horizontal) p.x = Mathf.Clamp(p.x + eventData.delta.x, -System.Math.Max(0, HiddenWidth), 0);
+            if (vertical) p.y += eventData.delta.y;
+            content.anchoredPosition = p;
+        }
+
+        public void OnEndDrag(PointerEventData eventData)
+        {
+        }
+    }
+
+    public static class LayoutRebuilder
+    {
+        /// <summary>Grows the rect to hold its active children, as a content size fitter over them would.</summary>
+        public static void ForceRebuildLayoutImmediate(RectTransform rect)
+        {
+            float width = rect.sizeDelta.x, height = rect.sizeDelta.y;
+            foreach (Transform child in rect)
+            {
+                if (!(child is RectTransform r) || !r.gameObject.activeSelf) continue;
+                width = System.Math.Max(width, System.Math.Abs(r.anchoredPosition.x) + r.sizeDelta.x);
+                height = System.Math.Max(height, System.Math.Abs(r.anchoredPosition.y) + r.sizeDelta.y);
+            }
+            rect.sizeDelta = new Vector2(width, height);
+        }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler
+    {
+    }
+
+    public interface IBeginDragHandler : IEventSystemHandler
+    {
+        void OnBeginDrag(PointerEventData eventData);
+    }
+
+    public interface IDragHandler : IEventSystemHandler
+    {
+        void OnDrag(PointerEventData eventData);
+    }
+
+    public interface IEndDragHandler : IEventSystemHandler
+    {
+        void OnEndDrag(PointerEventData eventData);
+    }
+
+    public class PointerEventData
+    {
+        public PointerEventData(EventSystem eventSystem)
+        {
+        }
+
+        public Vector2 position { get; set; }
+        public Vector2 delta { get; set; }
+        public GameObject pointerDrag { get; set; }
+    }
+
+    public class EventSystem : MonoBehaviour
+    {
+        public static EventSystem current { get; private set; }
+
+        private void OnEnable()
+        {
+            current = this;
+        }
+
+        public bool IsPointerOverGameObject() { return IsPointerOverGameObject(-1); }
+
+        /// <summary>True when an active raycast-target graphic's rect holds that finger (or the pointer).</summary>
+        public bool IsPointerOverGameObject(int pointerId)
+        {
+            Vector2 p = Input.mousePosition;
+            for (int i = 0; i < Input.touchCount; i++)
+            {
+                if (Input.GetTouch(i).fingerId == pointerId) p = Input.GetTouch(i).position;
+            }
+            return Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<UI.Graphic>())
+                .Any(g => g.enabled && g.raycastTarget && g.transform is RectTransform r && r.rect.Contains(p - (Vector2)r.position));
+        }
+    }
+}
