@@ -18,13 +18,18 @@ public static class Host
     /// <summary>The server stand-in that the app's host names point at.</summary>
     public static SampleServer Server { get; private set; }
 
-    /// <summary>A fresh start of the app on an Android phone held upright (720x1280), with or without a rear camera.</summary>
-    public static void Start(string operatingSystem = "Android OS 9 / API-28 (PPR1.180610.011)", bool rearCamera = true)
+    /// <summary>
+    /// A fresh install of the app started on an Android phone held upright (720x1280), with or without a rear
+    /// camera, its hosts pointed at the server stand-in over the given data folder (the sample's by default).
+    /// </summary>
+    public static void Start(string operatingSystem = "Android OS 9 / API-28 (PPR1.180610.011)", bool rearCamera = true, string serverData = null)
     {
         Engine.Reset();
         Scenes.Register();
-        Server = SampleServer.MapHosts(SampleServer.DataFolder);
-        Engine.Device(720, 1280, RuntimePlatform.Android, operatingSystem, Path.Combine(Path.GetTempPath(), "game-data"));
+        Server = SampleServer.MapHosts(serverData ?? SampleServer.DataFolder);
+        var dataPath = Path.Combine(Path.GetTempPath(), "game-data");
+        if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+        Engine.Device(720, 1280, RuntimePlatform.Android, operatingSystem, dataPath);
         Screen.orientation = ScreenOrientation.Portrait;
         NatCam.Pause();
         DeviceCamera.RearCamera = rearCamera ? new DeviceCamera() : null;

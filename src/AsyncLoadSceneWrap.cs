@@ -28,7 +28,6 @@ public class AsyncLoadSceneWrap
 		}
 	}
 
-
 	[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
 	static int get_Instance(IntPtr L)
 	{

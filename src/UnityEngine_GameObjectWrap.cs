@@ -67,7 +67,6 @@ public class UnityEngine_GameObjectWrap
 		}
 	}
 
-
 	[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
 	static int get_transform(IntPtr L)
 	{

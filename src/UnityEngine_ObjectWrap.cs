@@ -45,7 +45,6 @@ public class UnityEngine_ObjectWrap
 		}
 	}
 
-
 	[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
 	static int get_name(IntPtr L)
 	{

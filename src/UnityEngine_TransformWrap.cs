@@ -30,7 +30,6 @@ public class UnityEngine_TransformWrap
 		}
 	}
 
-
 	[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
 	static int get_gameObject(IntPtr L)
 	{

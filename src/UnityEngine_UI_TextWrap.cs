@@ -10,7 +10,6 @@ public class UnityEngine_UI_TextWrap
 		L.EndClass();
 	}
 
-
 	[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
 	static int get_text(IntPtr L)
 	{

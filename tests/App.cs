@@ -1,4 +1,5 @@
 // Test helpers: the app started through its own scenes, as the user reaches each screen.
+using System.IO;
 using System.Linq;
 using LuaFramework;
 using UnityEngine;
@@ -14,9 +15,9 @@ public static class App
     public static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
     /// <summary>The launch scene with Lua up.</summary>
-    public static void Launch(string operatingSystem = "Android OS 9 / API-28 (PPR1.180610.011)", bool rearCamera = true)
+    public static void Launch(string operatingSystem = "Android OS 9 / API-28 (PPR1.180610.011)", bool rearCamera = true, string serverData = null)
     {
-        Host.Start(operatingSystem, rearCamera);
+        Host.Start(operatingSystem, rearCamera, serverData);
         Assert.True(Engine.RunUntil(() => GameManager.Initialized));
     }
 
@@ -38,6 +39,21 @@ public static class App
         Host.ShowQr("PUMP-100");
         Assert.True(Engine.RunUntil(() => Scene == "MainScene" && GameData.Instance.TargetsOrigColl.Count == 5));
         Host.Frames(2);
+    }
+
+    /// <summary>A copy of the sample server's data whose version file names another version.</summary>
+    public static string ServerWithVersion(string version)
+    {
+        var dir = Path.Combine(Path.GetTempPath(), "server-" + version);
+        foreach (var file in Directory.GetFiles(SampleServer.DataFolder, "*", SearchOption.AllDirectories))
+        {
+            var copy = Path.Combine(dir, Path.GetRelativePath(SampleServer.DataFolder, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy, true);
+        }
+        var json = Path.Combine(dir, "version.json");
+        File.WriteAllText(json, File.ReadAllText(json).Replace("\"AndroidClientVersion\": \"1.0.0\"", "\"AndroidClientVersion\": \"" + version + "\""));
+        return dir;
     }
 
     public static Transform Part(string name)

@@ -21,10 +21,11 @@ public class SampleServer : IWebServer
     /// <summary>The data folder copied beside the program.</summary>
     public static string DataFolder { get { return Path.Combine(AppContext.BaseDirectory, "ServerData"); } }
 
-    /// <summary>Points every host name listed in the folder's hosts.txt at a server over that folder.</summary>
+    /// <summary>Points every host name listed in the folder's hosts.txt, and no other, at a server over that folder.</summary>
     public static SampleServer MapHosts(string root)
     {
         var server = new SampleServer(root);
+        WebHosts.Clear();
         foreach (var host in File.ReadAllLines(Path.Combine(root, "hosts.txt")))
         {
             if (host.Trim().Length > 0) WebHosts.Map(host.Trim(), server);

@@ -142,6 +142,8 @@ namespace UnityEngine.Networking
 
         public static void Map(string host, IWebServer server) { hosts[host] = server; }
 
+        public static void Clear() { hosts.Clear(); }
+
         internal static IWebServer Find(string host) { return hosts.TryGetValue(host, out var s) ? s : null; }
     }
 
