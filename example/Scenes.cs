@@ -76,9 +76,9 @@ public static class Scenes
 
         var canvas = Ui("Canvas", null, 0, 0, 1280, 720);
         Ui("Title", canvas, 40, 660, 400, 40, typeof(Text));
-        Ui("InfoPanel", canvas, 0, 0, 300, 80, typeof(Text));
-        Ui("Tip", canvas, 440, 660, 400, 40, typeof(Text));
-        Ui("TutorialBtn", canvas, 40, 600, 160, 40, typeof(Image), typeof(Text));
+        foreach (var hidden in new[] { Ui("InfoPanel", canvas, 0, 0, 300, 80, typeof(Text)), Ui("Tip", canvas, 440, 660, 400, 40, typeof(Text)),
+            Ui("TutorialBtn", canvas, 40, 600, 160, 40, typeof(Image), typeof(Text)) })
+            hidden.gameObject.SetActive(false);
         var sep = Ui("SeparationPanel", canvas, 1080, 0, 200, 720, typeof(Image));
         Ui("Element", Ui("Toolbar", sep, 0, 0, 200, 720), 0, 0, 200, 80, typeof(Text)).gameObject.SetActive(false);
         var list = Ui("InstallList", canvas, 0, 0, 1280, 120, typeof(ScrollRect), typeof(Image));
