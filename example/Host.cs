@@ -93,21 +93,27 @@ public static class Host
         }
     }
 
+    /// <summary>A straight move cut into equal steps, one a frame.</summary>
+    public static Vector2[] Steps(Vector2 delta, int count = 5)
+    {
+        return Enumerable.Repeat(delta * (1f / count), count).ToArray();
+    }
+
     /// <summary>
-    /// A drag on a UI object as the event system hands it on: the finger's touches, with begin, drag and end
-    /// going to every handler on the nearest object (itself or a parent) that has one.
+    /// A drag on a UI object as the event system hands it on: the finger goes down on it and makes the moves,
+    /// one a frame; begin (on the first move), drag and end go to every handler on the nearest object (itself or
+    /// a parent) that has one.
     /// </summary>
-    public static void UiDrag(GameObject target, Vector2 delta, int steps = 5)
+    public static void UiDrag(GameObject target, params Vector2[] moves)
     {
         var pos = ScreenPoint(target);
-        var step = delta * (1f / steps);
         var data = new PointerEventData(EventSystem.current) { pointerDrag = HandlerObject<IDragHandler>(target) ?? target };
         Touch(TouchPhase.Began, pos);
-        for (int i = 0; i < steps; i++)
+        for (int i = 0; i < moves.Length; i++)
         {
-            pos += step;
+            pos += moves[i];
             data.position = pos;
-            data.delta = step;
+            data.delta = moves[i];
             if (i == 0) Send<IBeginDragHandler>(target, h => h.OnBeginDrag(data));
             Send<IDragHandler>(target, h => h.OnDrag(data));
             Touch(TouchPhase.Moved, pos);

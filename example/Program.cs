@@ -67,7 +67,7 @@ public static class Program
             case "up": Host.Touch(TouchPhase.Ended, Input.mousePosition); break;
             case "swipe": Host.Swipe(Point(words, 1), Point(words, 3)); break;
             case "pinch": Host.Pinch(Number(words[1]), Number(words[2])); break;
-            case "uidrag": Host.UiDrag(GameObject.Find(words[1]), new Vector2(Number(words[2]), Number(words[3]))); break;
+            case "uidrag": Host.UiDrag(GameObject.Find(words[1]), Host.Steps(new Vector2(Number(words[2]), Number(words[3])))); break;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); Engine.Frame(); break;
             case "button": Host.Button(words[1], words.Skip(2).ToArray()); break;
             case "qr": Host.ShowQr(rest); break;

@@ -188,7 +188,7 @@ namespace UnityEngine
         {
             foreach (var go in Engine.objects.ToArray())
             {
-                if (go.activeInHierarchy && (go.name == name || go.Path().EndsWith("/" + name.TrimStart('/'))))
+                if (go.activeInHierarchy && ("/" + go.Path()).EndsWith("/" + name.TrimStart('/')))
                     return go;
             }
             return null;
