@@ -112,7 +112,6 @@ public static class Host
         for (int i = 0; i < moves.Length; i++)
         {
             pos += moves[i];
-            data.position = pos;
             data.delta = moves[i];
             if (i == 0) Send<IBeginDragHandler>(target, h => h.OnBeginDrag(data));
             Send<IDragHandler>(target, h => h.OnDrag(data));

@@ -35,7 +35,7 @@ public static class Program
                 scene = SceneManager.GetActiveScene().name;
                 Console.WriteLine("[scene " + scene + ", screen " + Screen.width + "x" + Screen.height + "]");
             }
-            Console.Write("> ");
+            if (!Console.IsInputRedirected) Console.Write("> ");
             var line = Console.ReadLine();
             if (line == null || line.Trim() == "quit") break;
             try

@@ -10,13 +10,11 @@ namespace UnityEngine
         Began,
         Moved,
         Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27
     }
 
@@ -78,7 +76,7 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             if (touches.Count > 0) lastPointer = touches[0].position;
-            touches.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
+            touches.RemoveAll(t => t.phase == TouchPhase.Ended);
             for (int i = 0; i < touches.Count; i++)
             {
                 var t = touches[i];
@@ -99,16 +97,11 @@ namespace UnityEngine
     public enum ScreenOrientation
     {
         Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5
+        LandscapeLeft = 3
     }
 
     public struct Resolution
     {
-        public int width;
-        public int height;
         public int refreshRate;
     }
 
@@ -119,16 +112,14 @@ namespace UnityEngine
         public static int width { get; internal set; }
         public static int height { get; internal set; }
 
-        /// <summary>A portrait orientation makes the screen taller than wide, a landscape one wider than tall.</summary>
+        /// <summary>Portrait makes the screen taller than wide, landscape wider than tall.</summary>
         public static ScreenOrientation orientation
         {
             get { return current; }
             set
             {
                 current = value;
-                bool portrait = value == ScreenOrientation.Portrait || value == ScreenOrientation.PortraitUpsideDown;
-                bool landscape = value == ScreenOrientation.LandscapeLeft || value == ScreenOrientation.LandscapeRight;
-                if ((portrait && width > height) || (landscape && height > width))
+                if ((value == ScreenOrientation.Portrait) == (width > height))
                 {
                     int w = width;
                     width = height;
@@ -139,20 +130,16 @@ namespace UnityEngine
 
         public static Resolution currentResolution
         {
-            get { return new Resolution { width = width, height = height, refreshRate = 60 }; }
+            get { return new Resolution { refreshRate = 60 }; }
         }
     }
 
     public enum RuntimePlatform
     {
         OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
         WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        Android = 11
     }
 
     public static class Application
@@ -187,8 +174,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Transform transform { get; internal set; }
-        public Collider collider { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public class Collider : Component
@@ -199,7 +184,6 @@ namespace UnityEngine
     public class SphereCollider : Collider
     {
         public float radius = 0.5f;
-        public Vector3 center;
     }
 
     public static class Physics
@@ -214,13 +198,13 @@ namespace UnityEngine
                 foreach (var s in go.components.OfType<SphereCollider>())
                 {
                     if (!s.enabled) continue;
-                    var c = s.transform.position + s.center;
+                    var c = s.transform.position;
                     float dx = c.x - ray.origin.x, dy = c.y - ray.origin.y, d2 = dx * dx + dy * dy;
                     if (d2 > s.radius * s.radius || c.z + s.radius < ray.origin.z) continue;
                     float distance = System.Math.Max(0, c.z - ray.origin.z - (float)System.Math.Sqrt(s.radius * s.radius - d2));
                     if (distance >= best) continue;
                     best = distance;
-                    hit = new RaycastHit { transform = s.transform, collider = s, distance = distance };
+                    hit = new RaycastHit { transform = s.transform };
                 }
             }
             return best < float.MaxValue;

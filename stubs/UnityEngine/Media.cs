@@ -16,15 +16,12 @@ namespace UnityEngine.Video
 {
     public enum VideoSource
     {
-        VideoClip,
-        Url
+        Url = 1
     }
 
     public enum VideoAudioOutputMode
     {
-        None,
-        AudioSource,
-        Direct
+        AudioSource = 1
     }
 
     /// <summary>Prepare fetches the clip at url; once prepared it has a frame texture, and playing runs its time to the end.</summary>

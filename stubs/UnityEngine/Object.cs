@@ -111,8 +111,6 @@ namespace UnityEngine
         internal string scene;
         private bool active = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false) { }
 
         /// <summary>A RectTransform among the types replaces the Transform, as for a UI object.</summary>
@@ -333,7 +331,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentTransform; }
-            set { SetParent(value); }
         }
 
         /// <summary>A parent adds its position only; its rotation and scale are not applied.</summary>
@@ -465,7 +462,6 @@ namespace UnityEngine
                 case WaitForSeconds _: return Time.time >= wakeTime;
                 case WaitUntil w: return w.predicate();
                 case AsyncOperation op: return op.isDone;
-                case Coroutine c: return c.done;
                 default: return true;
             }
         }

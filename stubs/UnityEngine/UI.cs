@@ -20,9 +20,7 @@ namespace UnityEngine
 
     public enum ScaleMode
     {
-        StretchToFill,
-        ScaleAndCrop,
-        ScaleToFit
+        ScaleToFit = 2
     }
 
     public static class RectTransformUtility
@@ -88,7 +86,6 @@ namespace UnityEngine.UI
     public class ScrollRect : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public RectTransform content;
-        public bool horizontal = true;
         public bool vertical = true;
 
         private float HiddenWidth
@@ -103,6 +100,7 @@ namespace UnityEngine.UI
             set { content.anchoredPosition = new Vector2(-Mathf.Clamp(value, 0, 1) * System.Math.Max(0, HiddenWidth), content.anchoredPosition.y); }
         }
 
+        /// <summary>Nothing to hold at the start: the content follows each drag step, with no inertia to stop.</summary>
         public void OnBeginDrag(PointerEventData eventData)
         {
         }
@@ -110,11 +108,12 @@ namespace UnityEngine.UI
         public void OnDrag(PointerEventData eventData)
         {
             var p = content.anchoredPosition;
-            if (horizontal) p.x = Mathf.Clamp(p.x + eventData.delta.x, -System.Math.Max(0, HiddenWidth), 0);
+            p.x = Mathf.Clamp(p.x + eventData.delta.x, -System.Math.Max(0, HiddenWidth), 0);
             if (vertical) p.y += eventData.delta.y;
             content.anchoredPosition = p;
         }
 
+        /// <summary>Nothing to release: the content stays where the last step left it.</summary>
         public void OnEndDrag(PointerEventData eventData)
         {
         }
@@ -139,21 +138,17 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IBeginDragHandler : IEventSystemHandler
+    public interface IBeginDragHandler
     {
         void OnBeginDrag(PointerEventData eventData);
     }
 
-    public interface IDragHandler : IEventSystemHandler
+    public interface IDragHandler
     {
         void OnDrag(PointerEventData eventData);
     }
 
-    public interface IEndDragHandler : IEventSystemHandler
+    public interface IEndDragHandler
     {
         void OnEndDrag(PointerEventData eventData);
     }
@@ -164,7 +159,6 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public GameObject pointerDrag { get; set; }
     }

@@ -63,8 +63,7 @@ namespace UnityEngine
 
         public bool isDone { get { return request.isDone; } }
         public string error { get { return request.error; } }
-        public byte[] bytes { get { return request.downloadHandler.data; } }
-        public string text { get { return request.downloadHandler.text; } }
+        private byte[] bytes { get { return request.downloadHandler.data; } }
 
         public Texture2D texture
         {
