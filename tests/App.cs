@@ -37,7 +37,7 @@ public static class App
     {
         Login();
         Host.ShowQr("PUMP-100");
-        Assert.True(Engine.RunUntil(() => Scene == "MainScene" && GameData.Instance.TargetsOrigColl.Count == 5));
+        Assert.True(Engine.RunUntil(() => Scene == "MainScene" && GameData.Instance.TargetsOrigColl.Count == 6));
         Host.Frames(2);
     }
 

@@ -68,7 +68,7 @@ public class LuaApiTests
             gd:LoadJson([[" + ModelJson + @"]])
             gd:StartBinding(UnityEngine.GameObject.Find('Pump(Clone)'))
             function drag(handler, data, base) handler:OnBeginDrag(data) handler:OnDrag(data) handler:OnEndDrag(data) return base == base end");
-        Assert.Equal(5, GameData.Instance.TargetsOrigColl.Count);
+        Assert.Equal(6, GameData.Instance.TargetsOrigColl.Count);
 
         var element = GameObject.Find("Canvas").transform.Find("InstallList/Content/Element").gameObject;
         element.SetActive(true);

@@ -39,11 +39,11 @@ public class ModelTests
         Assert.Contains("POST http://updates.example/Product/GetModelInfo", Host.Server.Requests);
         Assert.True(Ui("Loading").activeSelf);
 
-        Assert.True(Engine.RunUntil(() => GameData.Instance.TargetsOrigColl.Count == 5));
+        Assert.True(Engine.RunUntil(() => GameData.Instance.TargetsOrigColl.Count == 6));
         Assert.False(Ui("Loading").activeSelf);
         Assert.Equal("Water pump", Ui("Title").GetComponent<Text>().text);
         Assert.Equal("http://updates.example/Files/pump.bundle", GameData.Data.ModelAbUrl);
-        Assert.Equal(5, GameData.Instance.BaseInfoColl.Count);
+        Assert.Equal(6, GameData.Instance.BaseInfoColl.Count);
         Assert.Equal(4, GameData.Instance.DisassemblyColl.Count);
         var model = GameObject.Find("Pump(Clone)").transform;
         Assert.Equal(5, model.Cast<Transform>().Count(t => t.name == "fake"));
