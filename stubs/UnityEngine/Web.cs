@@ -154,7 +154,6 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; internal set; }
     }
 
     public class UnityWebRequest : IDisposable
@@ -192,7 +191,7 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            operation = new UnityWebRequestAsyncOperation { webRequest = this };
+            operation = new UnityWebRequestAsyncOperation();
             Uri uri;
             var server = Uri.TryCreate(url, UriKind.Absolute, out uri) ? WebHosts.Find(uri.Host) : null;
             if (uri != null && uri.IsFile)
