@@ -120,10 +120,8 @@ namespace UnityEngine
                 float N(int i) { return float.Parse(f[i], CultureInfo.InvariantCulture); }
                 go.transform.localPosition = new Vector3(N(1), N(2), N(3));
                 if (f.Length > 4) go.components.Add(new SphereCollider { gameObject = go, radius = N(4) });
-                if (depth > stack.Count || (depth > 0 && first == null)) throw new FormatException("Bad indent: " + line);
                 stack.RemoveRange(depth, stack.Count - depth);
                 if (depth > 0) go.transform.SetParent(stack[depth - 1].transform, false);
-                else if (first != null) throw new FormatException("A bundle has one root: " + line);
                 first = first ?? go;
                 stack.Add(go);
             }
