@@ -65,9 +65,9 @@ public static class Host
     }
 
     /// <summary>One finger's touch, then a frame.</summary>
-    public static void Touch(TouchPhase phase, Vector2 at, int finger = 0)
+    public static void Touch(TouchPhase phase, Vector2 at)
     {
-        Input.SetTouch(finger, at, phase);
+        Input.SetTouch(0, at, phase);
         Engine.Frame();
     }
 

@@ -16,17 +16,9 @@ public class UnityEngine_ObjectWrap
 	{
 		try
 		{
-			// One argument copies the original at the root; a second puts the copy under that parent.
 			int count = LuaDLL.lua_gettop(L);
 
-			if (count == 1)
-			{
-				UnityEngine.Object arg0 = (UnityEngine.Object)ToLua.CheckObject<UnityEngine.Object>(L, 1);
-				UnityEngine.Object o = UnityEngine.Object.Instantiate(arg0);
-				ToLua.Push(L, o);
-				return 1;
-			}
-			else if (count == 2)
+			if (count == 2)
 			{
 				UnityEngine.Object arg0 = (UnityEngine.Object)ToLua.CheckObject<UnityEngine.Object>(L, 1);
 				UnityEngine.Transform arg1 = (UnityEngine.Transform)ToLua.CheckObject<UnityEngine.Transform>(L, 2);

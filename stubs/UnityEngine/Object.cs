@@ -107,7 +107,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool keepOnLoad;
-        internal bool isAsset;
         internal string scene;
         private bool active = true;
 
@@ -125,7 +124,6 @@ namespace UnityEngine
         internal GameObject(string name, bool asset, bool rect = false)
         {
             this.name = name;
-            isAsset = asset;
             transform = rect ? new RectTransform() : new Transform();
             transform.gameObject = this;
             components.Add(transform);

@@ -104,14 +104,9 @@ namespace UnityEngine.SceneManagement
     {
         public static Scene GetActiveScene() { return new Scene { name = Engine.activeScene }; }
 
-        /// <summary>Queued behind earlier loads; an unregistered scene is logged and gives null, as in Unity.</summary>
+        /// <summary>Queued behind earlier loads.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
-            if (!Engine.HasScene(sceneName))
-            {
-                Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
-                return null;
-            }
             var op = new AsyncOperation { sceneName = sceneName };
             Engine.loads.Add(op);
             return op;
@@ -194,21 +189,9 @@ namespace UnityEngine.Networking
             operation = new UnityWebRequestAsyncOperation();
             Uri uri;
             var server = Uri.TryCreate(url, UriKind.Absolute, out uri) ? WebHosts.Find(uri.Host) : null;
-            if (uri != null && uri.IsFile)
+            if (server != null)
             {
-                bool found = System.IO.File.Exists(uri.LocalPath);
-                response = new WebResponse { status = found ? 200 : 404, body = found ? System.IO.File.ReadAllBytes(uri.LocalPath) : new byte[0] };
-            }
-            else if (server != null)
-            {
-                try
-                {
-                    response = server.Handle(method, uri, form == null ? new Dictionary<string, string>() : form.fields);
-                }
-                catch (Exception e)
-                {
-                    response = new WebResponse { status = 500, body = Encoding.UTF8.GetBytes(e.Message) };
-                }
+                response = server.Handle(method, uri, form == null ? new Dictionary<string, string>() : form.fields);
             }
             Engine.transfers.Add(this);
             return operation;
