@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -38,7 +39,7 @@ public class InstallationTests
         Host.Lua("ProcessManager.Instance:OnClickAnZhuang()");
         Assert.True(Ui("InstallList").activeSelf);
         Assert.False(Ui("SeparationPanel").activeSelf);
-        Assert.Equal(new[] { "Base,0", "Motor,1", "Shaft,2", "Impeller,3", "Cover,4" },
+        Assert.Equal(new[] { "Impeller,3", "Base,0", "Cover,4", "Motor,1", "Shaft,2" },
             Ui("InstallList/Content").transform.Cast<Transform>().Skip(1).Select(t => t.name));
         // Step 0 installs itself.
         Assert.True(App.Part("Base").gameObject.activeSelf);
@@ -49,9 +50,8 @@ public class InstallationTests
         // Dragging an element up shows its part, which follows the finger, and the drag frame on its marker.
         var motor = App.Part("Motor");
         var go = Element("Motor,1");
-        Assert.False(motor.gameObject.activeSelf);
-        Host.UiDrag(go, Host.Steps(new Vector2(100, 400)));
-        // Dropped away from the marker it hides again for another try; the frame stops.
+        // Dropped 90 px from the marker, beyond the 80 that snap, it hides again for another try; the frame stops.
+        DragTo("Motor,1", Marker("Motor") + new Vector2(90, 0));
         Assert.False(motor.gameObject.activeSelf);
         Assert.False(Ui("DragFrame").activeSelf);
         Assert.True(go.activeSelf);
@@ -83,9 +83,6 @@ public class InstallationTests
         Assert.Equal(new Vector2(600, 600), (Vector2)Camera.main.WorldToScreenPoint(App.Part("Motor").position));
         Assert.True(Ui("DragFrame").activeSelf);
         Assert.Equal(Marker("Motor"), (Vector2)Ui("DragFrame").transform.position);
-        // Within 80 px of the marker it snaps onto it.
-        Host.Touch(TouchPhase.Moved, Marker("Motor") + new Vector2(70, 0));
-        Assert.Equal(new Vector3(-2.5f, 0, 0), App.Part("Motor").localPosition);
     }
 
     [Fact]
@@ -105,7 +102,7 @@ public class InstallationTests
     }
 
     [Fact]
-    public void InstallPrac_Shuffles_BeginsEveryStep_AndAWrongStepHidesWithTheWrongTip()
+    public void InstallPrac_BeginsEveryStep_Shuffled_AndAWrongStepHidesWithTheWrongTip()
     {
         App.Model();
         Host.Lua("ProcessManager.Instance:OnClickInstallPrac()");
@@ -128,6 +125,15 @@ public class InstallationTests
         Assert.False(Element("Motor,1").activeSelf);
         DragTo("Shaft,2", Marker("Shaft"));
         Assert.True(App.Part("Shaft").gameObject.activeSelf);
+
+        // Entered again, the list comes in other orders.
+        var orders = new HashSet<string>();
+        for (int i = 0; i < 4; i++)
+        {
+            Host.Lua("ProcessManager.Instance:OnClickInstallPrac()");
+            orders.Add(string.Join(" ", Ui("InstallList/Content").transform.Cast<Transform>().TakeLast(5).Select(t => t.name)));
+        }
+        Assert.True(orders.Count > 1);
     }
 
     [Fact]

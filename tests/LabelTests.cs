@@ -1,10 +1,12 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class LabelTests
 {
-    private static readonly string[] Parts = { "Cover", "Impeller", "Shaft", "Motor" };
+    /// <summary>The labelled parts in the sample's order, which is the labels' order.</summary>
+    private static readonly string[] Parts = { "Shaft", "Cover", "Motor", "Impeller" };
 
     private static Transform Label(string name)
     {
@@ -16,10 +18,19 @@ public class LabelTests
         return label.Find("Left").gameObject.activeSelf ? "Left" : "Right";
     }
 
+    /// <summary>Random draws that always give the lowest value: every label starts on the right.</summary>
+    private class Lowest : System.Random
+    {
+        public override int Next(int min, int max) { return min; }
+    }
+
     [Fact]
     public void Labels_FollowTheirParts_AreBalanced_DrawTheirLines_AndSpreadWhenClose()
     {
+        var random = typeof(Random).GetField("source", BindingFlags.NonPublic | BindingFlags.Static);
+        random.SetValue(null, new Lowest());
         App.Model();
+        random.SetValue(null, new System.Random());
         Host.Lua("ProcessManager.Instance:OnClickChaiJie()");
         foreach (var part in Parts)
         {

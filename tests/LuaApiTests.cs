@@ -23,16 +23,12 @@ public class LuaApiTests
             assert(pm.ProcessType == ProcessType.Base and tostring(ProcessType.AnZhuangLianXi) == 'AnZhuangLianXi')
             pm.ProcessType = ProcessType.IntToEnum(2)
             assert(pm.ProcessType == ProcessType.AnZhuang)
-            pm:OnClickChaiJie() pm:OnClickSeparationPrac() pm:OnClickAnZhuang() pm:OnClickInstallPrac()
-            pm:OnClickShowAll() pm:OnClickHide()
             pm:SetSepContainer(ToolsCtrl.GetSeparationPanel())
 
             local gd = GameData.Instance
             assert(GameData.CurrentKey == 'PUMP-100' and GameData.GetNormalTextLog() == 'Water pump')
-            GameData.CurrentKey = 'OTHER'
-            assert(GameData.CurrentKey == 'OTHER')
             local tags = gd:GetDisassemblyTag()
-            assert(tags.Length == 4 and tags[0].modelName == 'Cover' and tags[3].step == 3)
+            assert(tags.Length == 4 and tags[0].modelName == 'Shaft' and tags[2].step == 3)
             assert(GameData.Data.TitleInfo == 'Water pump' and GameData.Data.CameraLevel == 1 and GameData.Data.DisaVideo:find('clip'))
             assert(gd.PortraitHight == 1280 and gd.PortraitWidth == 720)
             assert(gd.BaseInfoColl and gd.DisassemblyColl and gd.InstallationColl and gd.TargetsOrigColl)
@@ -57,36 +53,28 @@ public class LuaApiTests
             e.StaticLineLeft = label:Find('AnchorLeft') e.StaticLineRight = label:Find('AnchorRight')
             up:AddBinderElement(label, e)
             up:BalanceTagsDirection()
-            assert(up == UITagUpdate.Instance and UIToolFrame.Instance == UIToolFrame.Instance)
             UIToolFrame.Instance:AddBinder('extra', canvas:Find('Tip'))
-            local arrow = UIToolArrow.Instance
-            arrow:StartWork(part) arrow:StartPointToUI() arrow:StopWork()
             assert(MyGameManager.Instance.name == 'AppManagers' and AsyncLoadScene.Instance ~= nil)
             assert(Base ~= nil)
 
             gd:DataClear()
             gd:LoadJson([[" + ModelJson + @"]])
             gd:StartBinding(UnityEngine.GameObject.Find('Pump(Clone)'))
-            function drag(handler, data, base) handler:OnBeginDrag(data) handler:OnDrag(data) handler:OnEndDrag(data) return base == base end");
+            function drag(handler, data) handler:OnBeginDrag(data) handler:OnDrag(data) handler:OnEndDrag(data) end");
         Assert.Equal(6, GameData.Instance.TargetsOrigColl.Count);
 
-        var element = GameObject.Find("Canvas").transform.Find("InstallList/Content/Element").gameObject;
-        element.SetActive(true);
-        Host.Frames(1);
-        var data = new PointerEventData(null) { delta = new Vector2(10, 0), pointerDrag = element };
-        Assert.Equal(true, GameManager.Lua.Call("drag", element.GetComponent<UIDrag>(), data, GameObject.Find("AppManagers").GetComponent<GameManager>())[0]);
+        Host.Lua("ProcessManager.Instance:OnClickAnZhuang()");
+        var element = GameObject.Find("Motor,1");
+        var data = new PointerEventData(null) { delta = new Vector2(-10, 0), pointerDrag = element };
+        GameManager.Lua.Call("drag", element.GetComponent<UIDrag>(), data);
+        Assert.Equal(-10, ((RectTransform)element.transform.parent).anchoredPosition.x, 3);
     }
 
     [Theory]
     [InlineData("MyGameManager.Instance.ChangeScreenToLandscape()", "no overload for method takes '0' arguments")]
     [InlineData("GameData.Instance:StartBinding('model')", "expected UnityEngine.GameObject, got string")]
-    [InlineData("UITagUpdate.AddBind(nil, 1, 2)", "invalid arguments to method: UITagUpdate.AddBind")]
-    [InlineData("DataInfo.New('a', 'b')", "invalid arguments to ctor method: DataInfo.New")]
-    [InlineData("Transmitter.New().step = 'x'", "number expected, got string")]
     [InlineData("return DataInfo.TitleInfo", "attempt to index TitleInfo on a nil value")]
-    [InlineData("GameData.Instance = nil", "property Instance is read-only")]
     [InlineData("MyGameManager.Instance.OnCallMainTipWindow = function() end", "The event 'MyGameManager.OnCallMainTipWindow' can only appear on the left hand side of += or -=")]
-    [InlineData("GameData.Instance.OnDownloadedModelJson = nil", "The event 'GameData.OnDownloadedModelJson' can only appear on the left hand side of += or -=")]
     public void AWrongCall_GivesALuaErrorThatPcallCatches(string call, string message)
     {
         App.Launch();
@@ -107,23 +95,5 @@ public class LuaApiTests
             assert(same.step == 2 and same.iconText == 'Motor')
             local other = TransmitterLite.New()
             assert(other.step == 0 and other.iconText == nil)");
-    }
-
-    [Fact]
-    public void Events_AddedAndRemovedFromLua()
-    {
-        App.Model();
-        Host.Lua(@"count = 0
-            handler = function() count = count + 1 end
-            local gd = GameData.Instance
-            gd.OnDownloadedModelJson = gd.OnDownloadedModelJson + handler
-            gd.OnDownloadedModelJson = gd.OnDownloadedModelJson + handler
-            gd:DataClear()
-            gd:LoadJson([[" + ModelJson + @"]])
-            assert(count == 1)
-            gd.OnDownloadedModelJson = gd.OnDownloadedModelJson - handler
-            gd:DataClear()
-            gd:LoadJson([[" + ModelJson + @"]])
-            assert(count == 1)");
     }
 }

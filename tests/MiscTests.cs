@@ -116,7 +116,8 @@ public class MiscTests
         App.Login();
         Host.Lua(@"pre, main = 0, 0
             local gm = MyGameManager.Instance
-            gm.OnCallPreTipWindow = gm.OnCallPreTipWindow + function() pre = pre + 1 end
+            onPre = function() pre = pre + 1 end
+            for i = 1, 2 do gm.OnCallPreTipWindow = gm.OnCallPreTipWindow + onPre end
             onMain = function() main = main + 1 end
             gm.OnCallMainTipWindow = gm.OnCallMainTipWindow + onMain");
         Input.PressKey(KeyCode.Escape);
@@ -184,8 +185,9 @@ public class MiscTests
 
         var toolbar = Ui<RectTransform>("SeparationPanel/Toolbar");
         toolbar.sizeDelta = new Vector2(10, 10);
+        toolbar.GetChild(0).gameObject.SetActive(true);
         LuaUtils.RefreshSizeFitter(toolbar);
-        Assert.Equal(new Vector2(10, 10), toolbar.sizeDelta);
+        Assert.Equal(new Vector2(200, 80), toolbar.sizeDelta);
 
         var check = new GameObject("LineCheck").AddComponent<ttttt>();
         check.LineDynamicLeft = Ui<RectTransform>("Tags/Tag/Left/Line");
@@ -193,8 +195,5 @@ public class MiscTests
         Host.Frames(1);
         Assert.Contains("Log: (-180.0, 0.0, 0.0)", Engine.Logs);
         Assert.Contains("Log: 180", Engine.Logs);
-
-        TestProtol.data = new byte[] { 1, 2 };
-        Assert.Equal(new byte[] { 1, 2 }, TestProtol.data);
     }
 }

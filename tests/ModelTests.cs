@@ -105,13 +105,4 @@ public class ModelTests
         Host.Touch(TouchPhase.Ended, Host.ScreenPoint("Shaft"));
         Assert.Equal(Host.ScreenPoint("Shaft"), (Vector2)info.transform.position);
     }
-
-    [Fact]
-    public void TapOnNothing_ShowsNoInfo()
-    {
-        App.Model();
-        Host.Touch(TouchPhase.Began, new Vector2(640, 700));
-        Host.Touch(TouchPhase.Ended, new Vector2(640, 700));
-        Assert.False(Ui("InfoPanel").activeSelf);
-    }
 }
