@@ -5,6 +5,8 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 public static class Program
 {
@@ -20,6 +22,7 @@ public static class Program
   lua <chunk>                                Lua run as a screen runs it, e.g. lua ProcessManager.Instance:OnClickChaiJie()
   wait <seconds> | frames <n>                time passes
   pause | resume                             the app goes to the background and back
+  screen                                     what the phone shows: the UI's graphics and texts, then the model's parts
   quit                                       ends the session";
 
     public static void Main(string[] args)
@@ -76,8 +79,30 @@ public static class Program
             case "frames": Host.Frames(int.Parse(words[1])); break;
             case "pause": Engine.Pause(true); break;
             case "resume": Engine.Pause(false); break;
+            case "screen": PrintScreen(); break;
             case "help": Console.WriteLine(Help); break;
             default: Console.WriteLine("? " + words[0] + " (type help)"); break;
+        }
+    }
+
+    /// <summary>What the phone shows: the active graphics under the canvas, then the active parts of the model.</summary>
+    private static void PrintScreen()
+    {
+        PrintUi(GameObject.Find("Canvas").transform, "");
+        foreach (Collider part in Object.FindObjectsOfType(typeof(Collider)))
+            Console.WriteLine("part " + part.gameObject.name + " " + Host.ScreenPoint(part.gameObject));
+    }
+
+    /// <summary>Each active graphic under the parent: its path, its screen point and its text when it has one.</summary>
+    private static void PrintUi(Transform parent, string path)
+    {
+        foreach (Transform child in parent)
+        {
+            if (!child.gameObject.activeSelf) continue;
+            var text = child.GetComponent<Text>();
+            if (child.GetComponent<Graphic>() != null)
+                Console.WriteLine("ui " + path + child.name + " " + Host.ScreenPoint(child.gameObject) + (text == null ? "" : " \"" + text.text + "\""));
+            PrintUi(child, path + child.name + "/");
         }
     }
 

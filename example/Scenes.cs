@@ -50,8 +50,9 @@ public static class Scenes
         var scroll = pages.GetComponent<ScrollRect>();
         scroll.content = Ui("Content", pages, 0, 0, 2160, 280);
         scroll.vertical = false;
-        var toggles = Ui("Toggles", canvas, 300, 0, 120, 40);
-        for (int i = 0; i < 3; i++) Ui("Toggle" + i, toggles, i * 40, 0, 40, 40, typeof(Toggle));
+        var toggles = Ui("Toggles", canvas, 300, 0, 120, 40, typeof(ToggleGroup));
+        for (int i = 0; i < 3; i++)
+            Ui("Toggle" + i, toggles, i * 40, 0, 40, 40, typeof(Toggle)).GetComponent<Toggle>().group = toggles.GetComponent<ToggleGroup>();
         toggles.GetChild(0).GetComponent<Toggle>().isOn = true;
         Serialized(pages.GetComponent<FirstPageView>(), "toggleList", toggles);
         Go("CodeScanner", null, typeof(CodeScanner));

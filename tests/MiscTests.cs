@@ -88,6 +88,7 @@ public class MiscTests
     public void FirstPageView_SnapsToTheNearestPage_AndSetsItsToggle()
     {
         App.Login();
+        bool[] Toggles() => System.Array.ConvertAll(new[] { 0, 1, 2 }, i => Ui<Toggle>("Toggles/Toggle" + i).isOn);
         var pages = GameObject.Find("HomePages");
         var scroll = pages.GetComponent<ScrollRect>();
         Host.UiDrag(pages, Host.Steps(new Vector2(-100, 0)));
@@ -98,8 +99,7 @@ public class MiscTests
         Assert.True(scroll.horizontalNormalizedPosition < 0.5f);
         Host.Wait(2);
         Assert.Equal(0.5f, scroll.horizontalNormalizedPosition, 2);
-        Assert.True(Ui<Toggle>("Toggles/Toggle1").isOn);
-        Assert.False(Ui<Toggle>("Toggles/Toggle2").isOn);
+        Assert.Equal(new[] { false, true, false }, Toggles());
 
         Host.UiDrag(pages, Host.Steps(new Vector2(-700, 0)));
         Host.Wait(2);
@@ -107,7 +107,7 @@ public class MiscTests
         Host.UiDrag(pages, Host.Steps(new Vector2(-200, 0)));
         Host.Wait(2);
         Assert.Equal(1, scroll.horizontalNormalizedPosition, 2);
-        Assert.True(Ui<Toggle>("Toggles/Toggle2").isOn);
+        Assert.Equal(new[] { false, false, true }, Toggles());
     }
 
     [Fact]

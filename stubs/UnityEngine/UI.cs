@@ -72,9 +72,30 @@ namespace UnityEngine.UI
         public string text { get; set; }
     }
 
+    /// <summary>Holds at most one of its toggles on.</summary>
+    public class ToggleGroup : MonoBehaviour
+    {
+    }
+
     public class Toggle : MonoBehaviour
     {
-        public bool isOn { get; set; }
+        private bool on;
+        public ToggleGroup group;
+
+        /// <summary>Turned on in a group, it turns the group's other active toggles off.</summary>
+        public bool isOn
+        {
+            get { return on; }
+            set
+            {
+                on = value;
+                if (!on || group == null) return;
+                foreach (Toggle other in FindObjectsOfType(typeof(Toggle)))
+                {
+                    if (other != this && other.group == group) other.on = false;
+                }
+            }
+        }
     }
 
     public class AspectRatioFitter : MonoBehaviour
