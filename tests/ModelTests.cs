@@ -51,7 +51,8 @@ public class ModelTests
         foreach (var part in new[] { "Cover", "Impeller", "Shaft", "Motor" })
         {
             var label = Ui("Tags").transform.Find(part);
-            Assert.True(label.gameObject.activeSelf);
+            // Shown once a disassembly mode places them.
+            Assert.False(label.gameObject.activeSelf);
             Assert.Equal(part, label.Find("Left/Text").GetComponent<Text>().text);
         }
     }

@@ -16,7 +16,6 @@ function Game.FromCSharpJson(dataInfo)
         local tag = tags[i]
         local tr = UnityEngine.Object.Instantiate(template.gameObject, root).transform
         tr.name = tag.modelName
-        tr.gameObject:SetActive(true)
         setText(tr:Find("Left/Text"), tag.iconText)
         setText(tr:Find("Right/Text"), tag.iconText)
         tagUpdate:AddBind(tr, ProcessType.ChaiJie)
