@@ -61,9 +61,9 @@ public class CodeScanner : MonoBehaviour
     {
         Screen.orientation = ScreenOrientation.Portrait;
 
-        // These values are stored as the portrait dimensions right after portrait is requested.
-        GameData.Instance.PortraitHight = Screen.height;
-        GameData.Instance.PortraitWidth = Screen.width;
+        // The change may not have taken effect yet, so the longer side is stored as the height.
+        GameData.Instance.PortraitHight = Mathf.Max(Screen.width, Screen.height);
+        GameData.Instance.PortraitWidth = Mathf.Min(Screen.width, Screen.height);
         NatCamInit();
     }
 
@@ -217,6 +217,16 @@ public class CodeScanner : MonoBehaviour
     [CoreCode(17)]
     public virtual void OnFrame()
     {
+    }
+
+    protected virtual void OnEnable()
+    {
+        // Restores what OnDisable removed; removing first keeps Awake's subscription single.
+        if (!NatCam.Camera) return;
+        NatCam.OnStart -= OnStart;
+        NatCam.OnStart += OnStart;
+        NatCam.OnFrame -= OnFrame;
+        NatCam.OnFrame += OnFrame;
     }
 
     protected virtual void OnDisable()

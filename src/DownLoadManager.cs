@@ -58,6 +58,11 @@ public class DownLoadManager : MonoBehaviour
     private void OnDownLoadAssetCompleted(AssetBundle bundle)
     {
 
+        if (bundle == null)
+        {
+            Util.CallMethod("CommonCtrl", "HideLoading");
+            return;
+        }
         GameObject[] arr = bundle.LoadAllAssets<GameObject>();
         GameObject go = Instantiate(arr[0]);
         //模型初始化

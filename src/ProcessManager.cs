@@ -477,13 +477,14 @@ public class ProcessManager : MonoBehaviour,IDependent
         if (rt != null)
         {
             // Scales from a 1280 reference height. For example, a height of 1920 gives rate 1.5.
-            // With anchored.x 100, pivot.x 0.5 and width 200, xMin is (100 - 100) * 1.5 = 0.
+            // With anchored.x 100, pivot.x 0.5 and width 200, xMin is (100 - 100) * 1.5 = 0; yMax is
+            // the top edge, the same way.
             var rate = GameData.Instance.PortraitHight / 1280.0f;
             var pivot = rt.pivot;
             var anchored = rt.anchoredPosition;
             var rtSize = rt.sizeDelta;
             xMin = (anchored.x - pivot.x * rtSize.x) * rate;
-            yMax = (rtSize.y - pivot.y * anchored.y) * rate;
+            yMax = (anchored.y + rtSize.y - pivot.y * rtSize.y) * rate;
         }
     }
 }

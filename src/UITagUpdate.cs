@@ -149,9 +149,9 @@ public class UITagUpdate : MonoBehaviour
                 if (!TagsList.Contains(bindTag))
                 {
                     TagsList.Add(bindTag);
-                    // Count already includes the new tag, so from the tenth tag on, new tags start
+                    // Count already includes the new tag, so from the eleventh tag on, new tags start
                     // hidden and wait in ClosedList for RefreshTags.
-                    if (TagsList.Count >= 10)
+                    if (TagsList.Count > 10)
                     {
                         bindTag.IsHide = true;
                         ClosedList.Add(bindTag);
@@ -531,7 +531,7 @@ public class BindTag : BindObjectBase
             Angle = Vector2.Angle(Vector2.right, dir);
             line = LineDynamicLeft;
         }
-        if (Vector2.Dot(dir, Vector2.up) < -1)
+        if (Vector2.Dot(dir, Vector2.up) < 0)
         {
             Angle = 360 - Angle;
         }

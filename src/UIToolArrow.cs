@@ -53,8 +53,7 @@ public class UIToolArrow : MonoBehaviour
     {
         if (tar != null)
         {
-            // Any RectTransform target is aimed at through the panel's anchored position, not its
-            // own.
+            // A RectTransform target is aimed at through its anchored position.
             tt = tar.GetComponent<RectTransform>() != null ? TransformType.Rect : TransformType.Normal;
             target = tar;
             showArrow = true;
@@ -80,7 +79,7 @@ public class UIToolArrow : MonoBehaviour
             if (tt == TransformType.Normal)
                 targetPosition = mainCamera.WorldToScreenPoint(target.position);
             else
-                targetPosition = uiPanelSave.anchoredPosition * scaleFactory;
+                targetPosition = ((RectTransform)target).anchoredPosition * scaleFactory;
 
             Vector3 dir = targetPosition - Input.mousePosition;        //人物朝向
             float Angle = Vector2.Angle(Vector2.right, dir);        //旋转的角度

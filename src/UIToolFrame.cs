@@ -27,6 +27,8 @@ public class UIToolFrame : MonoBehaviour
 
     //为了解耦成多个对象
     Dictionary<string, UiUpdateObject> UpdateColl = new Dictionary<string, UiUpdateObject>();
+    //每个key待执行的自动停止
+    Dictionary<string, Coroutine> AutoStopColl = new Dictionary<string, Coroutine>();
 
     
     // Use this for initialization
@@ -68,10 +70,9 @@ public class UIToolFrame : MonoBehaviour
             if (string.Equals(key, item.Key))
             {
                 item.Value.Work(tar);
-                // StopAllCoroutines cancels every pending auto-stop, not just this key's, so
-                // another key's frame stays up until stopped directly.
-                StopAllCoroutines();
-                StartCoroutine(AutoStop(key, stopTime));
+                // Only this key's pending auto-stop is replaced; other keys keep theirs.
+                if (AutoStopColl.ContainsKey(key)) StopCoroutine(AutoStopColl[key]);
+                AutoStopColl[key] = StartCoroutine(AutoStop(key, stopTime));
             }
         }
     }
@@ -88,8 +89,8 @@ public class UIToolFrame : MonoBehaviour
                 // moves it.
                 item.Value.UiObject.position = pos;
                 item.Value.UiObject.gameObject.SetActive(true);
-                StopAllCoroutines();
-                StartCoroutine(AutoStop(key, stopTime));
+                if (AutoStopColl.ContainsKey(key)) StopCoroutine(AutoStopColl[key]);
+                AutoStopColl[key] = StartCoroutine(AutoStop(key, stopTime));
             }
         }
     }

@@ -55,7 +55,7 @@ public class VersionCheck:MonoBehaviour
         using (UnityWebRequest webRequest = UnityWebRequest.Get(serverUrl))
         {
             yield return webRequest.SendWebRequest();
-            if (webRequest.isNetworkError)
+            if (webRequest.isNetworkError || webRequest.isHttpError)
             {
                 Debug.Log(": Error: " + webRequest.error);
             }
@@ -121,11 +121,16 @@ public class VersionCheck:MonoBehaviour
                 while (!webRequest.isDone)
                 {
                     float pro = webRequest.downloadProgress;
-                    float tb = float.Parse(totalBytes) / 1024;
+                    float tb = float.Parse(totalBytes ?? "0") / 1024;
                     float cb = webRequest.downloadedBytes / 1024f;
                     BytesShow.text = string.Format("{0}K/{1}K", cb.ToString("0.0"), tb.ToString("0.0"));
                     FillImage.fillAmount = pro;
                     yield return new WaitForEndOfFrame();
+                }
+                if (webRequest.isNetworkError || webRequest.isHttpError)
+                {
+                    Debug.Log(": Error: " + webRequest.error);
+                    yield break;
                 }
                 var bytes = webRequest.downloadHandler.data;
                 File.WriteAllBytes(path, bytes);

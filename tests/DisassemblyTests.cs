@@ -48,7 +48,13 @@ public class DisassemblyTests
         Assert.False(Ui("Tags/Cover").activeSelf);
         Assert.Equal("Pull out the impeller.", Tip);
 
-        Drag("Impeller", InPanel);
+        // The same panel with its pivot at its centre takes a release near its top.
+        var panel = (RectTransform)Ui("SeparationPanel").transform;
+        panel.pivot = new Vector2(0.5f, 0.5f);
+        panel.anchoredPosition = new Vector2(1180, 360);
+        Host.Lua("ProcessManager.Instance:SetSepContainer(UnityEngine.GameObject.Find('Canvas/SeparationPanel').transform)");
+        Drag("Impeller", new Vector2(1180, 650));
+        Assert.False(App.Part("Impeller").gameObject.activeSelf);
         Drag("Shaft", InPanel);
         Drag("Motor", InPanel);
         Assert.Equal(new[] { "Cover", "Impeller", "Shaft", "Motor" },

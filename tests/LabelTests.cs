@@ -102,6 +102,9 @@ public class LabelTests
         Host.Lua("UIToolArrow.Instance:StartPointToUI()");
         // The panel's anchored position (1080, 0) on a 1280-wide screen.
         Assert.Equal(360 - 37.57f, arrow.localEulerAngles.z, 1);
+        // Another UI target, the tip at (440, 660), is aimed at itself.
+        Host.Lua("UIToolArrow.Instance:StartWork(UnityEngine.GameObject.Find('Canvas').transform:Find('Tip'))");
+        Assert.Equal(23.2f, arrow.localEulerAngles.z, 1);
 
         Host.Lua("UIToolArrow.Instance:StopWork()");
         Assert.False(arrow.gameObject.activeSelf);

@@ -116,6 +116,21 @@ public class LaunchTests
         Assert.True(Application.quitRequested);
     }
 
+    [Fact]
+    public void ComfirmDownload_ApkMissingOnTheServer_WritesAndInstallsNothing()
+    {
+        var server = App.ServerWithVersion("1.2.0");
+        File.Delete(Path.Combine(server, "Files", "cpsc.V1.0.0.apk"));
+        App.Launch(serverData: server);
+        Host.Wait(0.2f);
+        Host.Button("ComfirmDownload");
+        Host.Wait(1);
+        Assert.Contains("Log: : Error: HTTP/1.1 404", Engine.Logs);
+        Assert.DoesNotContain(Engine.Logs, l => l.StartsWith("Error"));
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "cpsc.V1.2.0.apk")));
+        Assert.DoesNotContain(AndroidJavaObject.Log, l => l.Member == "OpenFile");
+    }
+
     [Theory]
     [InlineData("Android OS 6.0.1 / API-23 (MMB29M)", true)]
     [InlineData("iOS 12.1", false)]

@@ -182,6 +182,10 @@ public class MiscTests
         runner.StartCoroutine(UtilsDownload.DownloadAssetBundle("http://updates.example/Files/pump.bundle", b => bundle = b));
         Assert.True(Engine.RunUntil(() => bundle != null, 30));
         Assert.Equal("Pump", bundle.LoadAllAssets<GameObject>()[0].name);
+        called = false;
+        runner.StartCoroutine(UtilsDownload.DownloadAssetBundle("http://updates.example/Files/keywords.json", b => { called = true; bundle = b; }));
+        Assert.True(Engine.RunUntil(() => called, 30));
+        Assert.Null(bundle);
 
         var toolbar = Ui<RectTransform>("SeparationPanel/Toolbar");
         toolbar.sizeDelta = new Vector2(10, 10);

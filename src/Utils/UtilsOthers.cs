@@ -100,6 +100,7 @@ namespace Utils
                 if (!www.isDone || !string.IsNullOrEmpty(www.error))
                 {
                     Debug.LogError("Load Failed");
+                    www.Dispose();
                     result(null);
                     yield break;
                 }
@@ -137,13 +138,20 @@ namespace Utils
             if (!www.isDone || !string.IsNullOrEmpty(www.error))
             {
                 Debug.LogError("Load Failed");
+                www.Dispose();
                 result(null);
                 yield break;
             }
 
-            // The bundle is read before Dispose.
+            // The bundle is read before Dispose. Data that is not a bundle gives null.
             AssetBundle ab = www.assetBundle;
             www.Dispose();
+            if (ab == null)
+            {
+                Debug.LogError("Load Failed");
+                result(null);
+                yield break;
+            }
             Debug.Log("下载------>>>" + ab.name + ",完成");
 
             result(ab);

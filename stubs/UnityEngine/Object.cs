@@ -304,6 +304,12 @@ namespace UnityEngine
             return co;
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            routine.done = true;
+            coroutines.Remove(routine);
+        }
+
         public void StopAllCoroutines()
         {
             foreach (var co in coroutines) co.done = true;

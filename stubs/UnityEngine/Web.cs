@@ -75,9 +75,14 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Null, as in the engine, for data that is not a bundle.</summary>
         public AssetBundle assetBundle
         {
-            get { return AssetBundle.FromText(url.Substring(url.LastIndexOf('/') + 1), bytes); }
+            get
+            {
+                try { return AssetBundle.FromText(url.Substring(url.LastIndexOf('/') + 1), bytes); }
+                catch (SystemException) { return null; }
+            }
         }
 
         public void LoadImageIntoTexture(Texture2D texture) { texture.LoadImage(bytes); }
