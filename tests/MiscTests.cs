@@ -161,7 +161,7 @@ public class MiscTests
         Assert.Equal("", UtilsFiles.GetFileHash(file + ".missing"));
 
         var info = Ui<RectTransform>("Tip");
-        Assert.Equal(new Vector2(390 - 440, 360 - 660), UitlsTranform.WorldToCanvas(Camera.main, null, App.Part("Motor").position, info));
+        Assert.Equal(new Vector2(390 - 440, 360 - 660), UtilsTransform.WorldToCanvas(Camera.main, null, App.Part("Motor").position, info));
 
         var runner = DownLoadManager.Instance;
         List<Sprite> sprites = null;
@@ -193,7 +193,7 @@ public class MiscTests
         LuaUtils.RefreshSizeFitter(toolbar);
         Assert.Equal(new Vector2(200, 80), toolbar.sizeDelta);
 
-        var check = new GameObject("LineCheck").AddComponent<ttttt>();
+        var check = new GameObject("LineCheck").AddComponent<LineDistanceLog>();
         check.LineDynamicLeft = Ui<RectTransform>("Tags/Tag/Left/Line");
         check.LineDynamicRight = Ui<RectTransform>("Tags/Tag/Right/Line");
         Host.Frames(1);

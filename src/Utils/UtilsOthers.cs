@@ -50,7 +50,7 @@ namespace Utils
         }
     }
 
-    public class UitlsTranform
+    public class UtilsTransform
     {
         /// <summary>
         /// 世界坐标转换 提示UI位置

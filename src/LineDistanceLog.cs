@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class ttttt : MonoBehaviour {
+public class LineDistanceLog : MonoBehaviour {
 
     public RectTransform LineDynamicLeft;
     public RectTransform LineDynamicRight;
