@@ -37,7 +37,7 @@ public class AsyncLoadScene : MonoBehaviour
     /// </summary>
     public void LoadSceneWaiting(string sName)
     {
-        StartCoroutine(AsyncLoadingAdditive(sName));
+        StartCoroutine(AsyncLoadingWaiting(sName));
     }
 
     private IEnumerator AsyncLoading(string sName)
@@ -50,7 +50,7 @@ public class AsyncLoadScene : MonoBehaviour
         yield return operation;
     }
     
-    private IEnumerator AsyncLoadingAdditive(string sName)
+    private IEnumerator AsyncLoadingWaiting(string sName)
     {
         operation = SceneManager.LoadSceneAsync(sName);
         operation.completed -= OnLoaded;

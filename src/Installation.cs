@@ -83,9 +83,9 @@ public class Installation : ControllerBase
         if (isCorrectPos)
         {
             // In practice mode this reports whether this step is the expected one.
-            bool emitSignal = m_ProcessManager.NextInstallPrac(step);
+            bool isExpectedStep = m_ProcessManager.NextInstallPrac(step);
             
-            if (emitSignal ||
+            if (isExpectedStep ||
                 !practiceMode)
             {
                 Util.CallMethod("ToolsCtrl", "InstallDone", step);
@@ -94,7 +94,7 @@ public class Installation : ControllerBase
             }
 
             // Wrong practice move: the part hides and waits in StandBy for another try.
-            if (practiceMode && !emitSignal)
+            if (practiceMode && !isExpectedStep)
             {
                 m_UiToolFrame.StartWorkAutoStop("wrongTip", fakeTransform,2f);
                 thisTarget.gameObject.SetActive(false);
@@ -137,8 +137,8 @@ public class Installation : ControllerBase
     /// </summary>
     public override void OnDrag(Vector2 pos)
     {
-        Vector2 distance = mainCam.WorldToScreenPoint(fakeTransform.position);
-        if (Vector2.Distance(distance, pos) < 80)
+        Vector2 markerPos = mainCam.WorldToScreenPoint(fakeTransform.position);
+        if (Vector2.Distance(markerPos, pos) < 80)
         {
             thisTarget.position = fakeTransform.position;
             isCorrectPos = true;

@@ -44,9 +44,9 @@ public class ModelSceneManager : MonoBehaviour
     /// <summary>
     /// 组件初始化：自动添加到父场景
     /// </summary>
-    private void InitComponent(ManagerType[] conpoments)
+    private void InitComponent(ManagerType[] components)
     {
-        foreach (ManagerType item in conpoments)
+        foreach (ManagerType item in components)
         {
             Component com;
             if (string.IsNullOrEmpty(item.SpeParentName))
@@ -96,18 +96,18 @@ public struct ManagerType
 {
 	public System.Type managerType;
     public string SpeParentName;//存在特殊挂载点，特殊挂载点时需要自动寻找
-    public ManagerType(System.Type type, string pa = null)
+    public ManagerType(System.Type type, string speParentName = null)
 	{
 		this.managerType = type; 
         // Empty and null are both stored as null, so InitComponent treats either as "attach to
         // this object".
-        if (string.IsNullOrEmpty(pa))
+        if (string.IsNullOrEmpty(speParentName))
         {
             SpeParentName = null;
         }
         else
         {
-            SpeParentName = pa;
+            SpeParentName = speParentName;
         }
 	}
 }

@@ -67,20 +67,20 @@ public class Separation : ControllerBase
         if (m_ProcessManager.CanChaiXie())
         {
             // In practice mode this reports whether the step taken is the expected one.
-            bool emitLineShow = m_ProcessManager.NextSeparationPrac(step);
+            bool isExpectedStep = m_ProcessManager.NextSeparationPrac(step);
 
             //正常模式
             //练习模式正确
-            if (!practiceMode || (practiceMode && emitLineShow))
+            if (!practiceMode || (practiceMode && isExpectedStep))
             {
                 // Correct move: the part is hidden, added to the Lua toolbar and its tag removed
                 // before moving to the next step.
                 SaveToUI();
                 m_ProcessManager.NextSeparation();
 
-                var vm = UITagUpdate.Instance;
-                vm.Uninstall(thisTarget);
-                vm.RefreshTags();
+                var tagUpdate = UITagUpdate.Instance;
+                tagUpdate.Uninstall(thisTarget);
+                tagUpdate.RefreshTags();
             }
             else
             {

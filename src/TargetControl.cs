@@ -483,11 +483,11 @@ public class TargetControl : MonoBehaviour
     /// <summary>
     /// Called every frame the finger moves with its screen position and frame delta.
     /// </summary>
-    private void ClickDownFunc(Vector3 inputPos, Vector3 detalPos)
+    private void ClickDownFunc(Vector3 inputPos, Vector3 deltaPos)
     {
         if (controlled == null)
         {
-            var dragging = detalPos != Vector3.zero;
+            var dragging = deltaPos != Vector3.zero;
             if (dragging && controlMode == ControlMode.ChaiJieLianXi)
             {
                 // Reads touch 0 directly, so this path expects touch input rather than mouse.

@@ -291,8 +291,7 @@ public class UITagUpdate : MonoBehaviour
             {
                 curValue.AddBinderElement(bet);
                 //统计
-                int direction = curValue.TagDirection;
-                if (direction == 0)
+                if (curValue.TagDirection == 0)
                 {
                     leftCount++;
                 }
@@ -310,23 +309,22 @@ public class UITagUpdate : MonoBehaviour
         // Example: left 7, right 2 gives (7-2)/2 = 2 moved, so 5 left and 4 right. The integer
         // division means a difference of 1 moves none. A negative result moves tags from right to
         // left.
-        int sureNumber = (leftCount - rightCount) / 2;//左侧应该移动到右侧的数量
+        int moveCount = (leftCount - rightCount) / 2;//左侧应该移动到右侧的数量
 
-        // canChangedLastDic is the side to take from (0 left, 1 right). currentOrin is the isLeft
-        // value for the side they move to.
-        int canChangedLastDic = sureNumber < 0 ? 1 : 0;
-        bool currentOrin = sureNumber < 0 ? true : false;
+        // fromDirection is the side to take from (0 left, 1 right).
+        int fromDirection = moveCount < 0 ? 1 : 0;
+        bool toLeft = moveCount < 0 ? true : false;
         // Each round flips the first tag on the source side in dictionary order.
-        for (int i = 0; i < Mathf.Abs(sureNumber); i++)
+        for (int i = 0; i < Mathf.Abs(moveCount); i++)
         {
             foreach (var item in BindBaseColl)
             {
                 var curValue = item.Value as BindTag;
                 if (curValue != null)
                 {
-                    if (curValue.TagDirection == canChangedLastDic)
+                    if (curValue.TagDirection == fromDirection)
                     {
-                        curValue.SetDirection(currentOrin);
+                        curValue.SetDirection(toLeft);
                         break;
                     }
                 }

@@ -35,7 +35,7 @@ public class UIToolArrow : MonoBehaviour
     Transform target;//箭头指向对象
     Camera mainCamera;//主摄像机
     RectTransform uiPanelSave;//组装工具放置区域
-    float scaleFactory;//此处用的屏幕宽高 计算有误
+    float scaleFactor;//此处用的屏幕宽高 计算有误
     // Use this for initialization
     void Start()
     {
@@ -45,7 +45,7 @@ public class UIToolArrow : MonoBehaviour
         // The first value returned by the Lua controller is the tool panel.
         uiPanelSave = LuaFramework.Util.CallMethod("ToolsCtrl", "GetSeparationPanel")[0] as RectTransform;
         // Scales by width against a 1280 reference, so a 1920-wide screen gives 1.5.
-        scaleFactory = Screen.width / 1280.0f;//以width为准
+        scaleFactor = Screen.width / 1280.0f;//以width为准
     }
 
     //外面开始调用
@@ -79,7 +79,7 @@ public class UIToolArrow : MonoBehaviour
             if (tt == TransformType.Normal)
                 targetPosition = mainCamera.WorldToScreenPoint(target.position);
             else
-                targetPosition = ((RectTransform)target).anchoredPosition * scaleFactory;
+                targetPosition = ((RectTransform)target).anchoredPosition * scaleFactor;
 
             Vector3 dir = targetPosition - Input.mousePosition;        //人物朝向
             float Angle = Vector2.Angle(Vector2.right, dir);        //旋转的角度

@@ -117,9 +117,9 @@ public class UIToolFrame : MonoBehaviour
     //外部绑定
     public void AddBinder(string key ,RectTransform uiTr)
     {
-        UiUpdateObject backOj = new UiUpdateObject(key,uiTr, null);
+        UiUpdateObject updateObject = new UiUpdateObject(key,uiTr, null);
         // Dictionary.Add throws if the key is already registered.
-        UpdateColl.Add(key, backOj);
+        UpdateColl.Add(key, updateObject);
     }
 
     System.Collections.IEnumerator AutoStop(string key ,float time)

@@ -7,7 +7,7 @@ using LuaInterface;
 
 public class VersionCheck:MonoBehaviour
 {
-    private AndroidJavaObject javaClass;
+    private AndroidJavaObject installer;
 
     private LuaFramework.Main m_LuaMain;
     public RectTransform WaitingPanel;//等待界面
@@ -40,10 +40,9 @@ public class VersionCheck:MonoBehaviour
 
     private System.Collections.IEnumerator ServerVersion(string localVersion)
     {
-        string version = localVersion;
-        string isText = version.ToLower();
+        string lowerVersion = localVersion.ToLower();
         string serverUrl;
-        if (isText.Contains("beta") || isText.Contains("test"))
+        if (lowerVersion.Contains("beta") || lowerVersion.Contains("test"))
         {
             serverUrl = testServer;
         }
@@ -144,9 +143,9 @@ public class VersionCheck:MonoBehaviour
         var classPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         var objActivity = classPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         var context = objActivity.Call<AndroidJavaObject>("getApplicationContext");
-        javaClass = new AndroidJavaObject("com.androidinstallerplugin.installerplugin.AndroidInstaller");
+        installer = new AndroidJavaObject("com.androidinstallerplugin.installerplugin.AndroidInstaller");
         AndroidJavaObject file = new AndroidJavaObject("java.io.File", apkPath);
-        javaClass.Call("OpenFile", file, objActivity, context);
+        installer.Call("OpenFile", file, objActivity, context);
         hasApplicationJump = true;
     }
 
@@ -242,17 +241,17 @@ public class VersionCheck:MonoBehaviour
 
             var itnt = new AndroidJavaClass("android.content.Intent");
             var sACTION_VIEW = itnt.GetStatic<string>("ACTION_VIEW");
-            var inStalltIntent = new AndroidJavaObject("android.content.Intent",sACTION_VIEW);
+            var installIntent = new AndroidJavaObject("android.content.Intent",sACTION_VIEW);
             var FLAG_ACTIVITY_NEW_TASK = itnt.GetStatic<int>("FLAG_ACTIVITY_NEW_TASK");
             var FLAG_GRANT_READ_URI_PERMISSION = itnt.GetStatic<int>("FLAG_GRANT_READ_URI_PERMISSION");
             var apkFile = new AndroidJavaObject("java.io.File",apkPath);
 
             var filePro = new AndroidJavaClass("android.support.v4.content.FileProvider");
-            var imgUri = filePro.CallStatic<AndroidJavaObject>("getUriForFile",context,authorities,apkFile);
-            inStalltIntent.Call<AndroidJavaObject>("setDataAndType",imgUri,"application/vnd.android.package-archive");
-            inStalltIntent.Call<AndroidJavaObject>("addFlags",FLAG_ACTIVITY_NEW_TASK);
-            inStalltIntent.Call<AndroidJavaObject>("addFlags",FLAG_GRANT_READ_URI_PERMISSION);
-            objActivity.Call("startActivity",inStalltIntent);
+            var apkUri = filePro.CallStatic<AndroidJavaObject>("getUriForFile",context,authorities,apkFile);
+            installIntent.Call<AndroidJavaObject>("setDataAndType",apkUri,"application/vnd.android.package-archive");
+            installIntent.Call<AndroidJavaObject>("addFlags",FLAG_ACTIVITY_NEW_TASK);
+            installIntent.Call<AndroidJavaObject>("addFlags",FLAG_GRANT_READ_URI_PERMISSION);
+            objActivity.Call("startActivity",installIntent);
             
         }
         catch (System.Exception e)

@@ -22,7 +22,7 @@ public class VideoManager : MonoBehaviour
     }
 
     private System.Action onPreparing;
-    private System.Action onPrepaed;
+    private System.Action onPrepared;
     private System.Action onVideoOver;
 
     /// <summary>
@@ -39,14 +39,14 @@ public class VideoManager : MonoBehaviour
         remove { onPreparing -= value; }
     }
 
-    public event System.Action OnPrepaed
+    public event System.Action OnPrepared
     {
         add
         {
-            onPrepaed -= value;
-            onPrepaed += value;
+            onPrepared -= value;
+            onPrepared += value;
         }
-        remove { onPrepaed -= value; }
+        remove { onPrepared -= value; }
     }
 
     public event System.Action OnVideoOver
@@ -109,8 +109,8 @@ public class VideoManager : MonoBehaviour
         // clip is prepared.
         m_Image.texture = m_VideoPlayer.texture;
 
-        if (onPrepaed != null)
-            onPrepaed();
+        if (onPrepared != null)
+            onPrepared();
 
         m_VideoPlayer.Play();
     }

@@ -59,7 +59,7 @@ public class MiscTests
         var image = Ui<RawImage>("VideoImage");
         var events = new List<string>();
         video.OnPreparing += () => events.Add("preparing");
-        video.OnPrepaed += () => events.Add("prepared");
+        video.OnPrepared += () => events.Add("prepared");
         video.OnVideoOver += () => events.Add("over");
         video.ModuleInit(image.transform);
         var player = GameObject.Find("VideoManager/VideoPlayer").GetComponent<VideoPlayer>();
