@@ -106,8 +106,7 @@ public class AvproVideoManager : MonoBehaviour
     /// </summary>
     public void SetDisplayImage(RectTransform rt, RectTransform defaultTex)
     {
-        GameObject go = rt.gameObject;
-        var dp = go.AddComponent<DisplayUGUI>();
+        var dp = rt.gameObject.AddComponent<DisplayUGUI>();
         dp.CurrentMediaPlayer = m_MediaPlayer;
         dp.raycastTarget = true;
         dp._scaleMode = UnityEngine.ScaleMode.ScaleToFit;

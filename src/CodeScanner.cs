@@ -112,10 +112,8 @@ public class CodeScanner : MonoBehaviour
     /// </summary>
     public void SetCamTexture(RectTransform rt)
     {
-        var raw = rt.GetComponent<RawImage>();
-
         rawRect = rt;
-        rawImage = raw;
+        rawImage = rt.GetComponent<RawImage>();
 
         barcodeReader = new BarcodeReader();
 

@@ -77,12 +77,10 @@ public class DownLoadManager : MonoBehaviour
     /// </summary>
     private void DownLoadAsset()
     {
-        AssetBundle dab;
         string fileUrl = GameData.Data.ModelAbUrl;
         System.Action<AssetBundle> action = (AssetBundle bundle) => {
 
-            dab = bundle;
-            GameObject[] arr = dab.LoadAllAssets<GameObject>();
+            GameObject[] arr = bundle.LoadAllAssets<GameObject>();
             GameObject go = Instantiate(arr[0]);
             GameData.Instance.StartBinding(go);
 

@@ -85,27 +85,27 @@ public class GameData
         data = data["data"];
 
         //基础数据写入数据库
-        for (int arrLen = 0; arrLen < data["CtrlTargets"].Count; arrLen++)
+        for (int i = 0; i < data["CtrlTargets"].Count; i++)
         {
             Transmitter js = new Transmitter
             {
-                info = data["CtrlTargets"][arrLen]["Info"].ToString(),
-                modelName = data["CtrlTargets"][arrLen]["Name"].ToString()
+                info = data["CtrlTargets"][i]["Info"].ToString(),
+                modelName = data["CtrlTargets"][i]["Name"].ToString()
             };
             BaseInfo temp = new BaseInfo(js);
             BaseInfoColl.Add(temp.ModelName, temp);
         }
 
         //拆解数据写入数据库
-        for (int arrLen = 0; arrLen < data["Disassembly"].Count; arrLen++)
+        for (int i = 0; i < data["Disassembly"].Count; i++)
         {
             Transmitter js = new Transmitter
             {
-                step = int.Parse(data["Disassembly"][arrLen]["Step"].ToString()),
-                info = data["Disassembly"][arrLen]["Info"].ToString(),
-                modelName = data["Disassembly"][arrLen]["ModelName"].ToString(),
-                iconText = data["Disassembly"][arrLen]["IconName"].ToString(),
-                uiImageName= data["Disassembly"][arrLen]["UiImageName"].ToString()
+                step = int.Parse(data["Disassembly"][i]["Step"].ToString()),
+                info = data["Disassembly"][i]["Info"].ToString(),
+                modelName = data["Disassembly"][i]["ModelName"].ToString(),
+                iconText = data["Disassembly"][i]["IconName"].ToString(),
+                uiImageName= data["Disassembly"][i]["UiImageName"].ToString()
             };
 
             Separation temp = new Separation(js);
@@ -113,23 +113,22 @@ public class GameData
         }
 
         //安装数据写入数据库
-        for (int arrLen = 0; arrLen < data["Install"].Count; arrLen++)
+        for (int i = 0; i < data["Install"].Count; i++)
         {
             Transmitter js = new Transmitter
             {
-                step = int.Parse(data["Install"][arrLen]["Step"].ToString()),
-                info = data["Install"][arrLen]["Info"].ToString(),
-                modelName = data["Install"][arrLen]["ModelName"].ToString(),
-                iconText = data["Install"][arrLen]["IconName"].ToString(),
-                uiImageName = data["Install"][arrLen]["UiImageName"].ToString()
+                step = int.Parse(data["Install"][i]["Step"].ToString()),
+                info = data["Install"][i]["Info"].ToString(),
+                modelName = data["Install"][i]["ModelName"].ToString(),
+                iconText = data["Install"][i]["IconName"].ToString(),
+                uiImageName = data["Install"][i]["UiImageName"].ToString()
             };
 
             Installation temp = new Installation(js);
             InstallationColl.Add(temp.Step, temp);
         }
         //通用信息写入数据库
-        DataInfo temp1 = new DataInfo(data);
-        Data = temp1;
+        Data = new DataInfo(data);
         Util.CallMethod("Game", "FromCSharpJson", Data);
         if (this.OnDownloadedModelJsonHandler != null) { this.OnDownloadedModelJsonHandler(); }
     }
@@ -161,7 +160,6 @@ public class GameData
     /// </summary>
     private void BindModel<T, TY, TU>(GameObject go, T dic) where T : Dictionary<TY, TU> where TU : ControllerBase
     {
-        GameObject temp = go;
         System.Action<Transform> recurFunc = null;
         recurFunc = ((Transform trPara) =>
         {
@@ -172,14 +170,13 @@ public class GameData
                     pair.Value.SyncModel(child.name, child);
                 }
 
-                int childCount2 = child.childCount;
-                if (childCount2 != 0)
+                if (child.childCount != 0)
                 {
                     recurFunc(child);
                 }
             }
         });
-        recurFunc(temp.transform);
+        recurFunc(go.transform);
         //赋值tag位置
         foreach (KeyValuePair<TY, TU> pair in dic)
         {
@@ -206,19 +203,19 @@ public class GameData
     }
     public Transmitter[] GetDisassemblyTag()
     {
-        List<Transmitter> temp1 = new List<Transmitter>();
+        List<Transmitter> tags = new List<Transmitter>();
         foreach (KeyValuePair<int, Separation> pair in this.DisassemblyColl)
         {
-            Transmitter temp = new Transmitter
+            Transmitter tag = new Transmitter
             {
                 step = pair.Value.Step,
                 modelName= pair.Value.ModelName,
                 iconText = pair.Value.IconName,
                 uiImageName= pair.Value.UiImageName
             };
-            temp1.Add(temp);
+            tags.Add(tag);
         }
-        return temp1.ToArray();
+        return tags.ToArray();
     }
 
     #endregion
@@ -294,8 +291,8 @@ public class DataInfo
         InstallVideo = js["InstallVideo"].ToString();
         YuanLiVideo = js["YuanLiVideo"].ToString();
         ModelAbUrl = js["Aburl"].ToString();
-        string temp = js["CameraLevel"].ToString();
-        CameraLevel = string.IsNullOrEmpty(temp) ? 0 : int.Parse(js["CameraLevel"].ToString());
+        string cameraLevel = js["CameraLevel"].ToString();
+        CameraLevel = string.IsNullOrEmpty(cameraLevel) ? 0 : int.Parse(cameraLevel);
     }
 
 }

@@ -130,7 +130,7 @@ public class ProcessManager : MonoBehaviour,IDependent
 
     public void OnClickInstallPrac()
     {
-        InstallionPractice();
+        InstallationPractice();
         ProcessType = ProcessType.AnZhuang;
 
         UITagUpdate.Instance.StopWork();
@@ -224,8 +224,7 @@ public class ProcessManager : MonoBehaviour,IDependent
         Util.CallMethod("ToolsCtrl", "ChaiXieInit");
 
 
-        var sep = sortedComps[currentIndex];
-        sep.Begin();
+        sortedComps[currentIndex].Begin();
     }
 
     private void SeparationPrac()
@@ -247,8 +246,7 @@ public class ProcessManager : MonoBehaviour,IDependent
         Util.CallMethod("ToolsCtrl", "HideTip");
         Util.CallMethod("ToolsCtrl", "ShowTutorialBtn", new object[] { "ChaiJie" });
 
-        var sep = sortedComps[currentIndex];
-        sep.Begin();
+        sortedComps[currentIndex].Begin();
     }
 
     /// <summary>
@@ -285,14 +283,13 @@ public class ProcessManager : MonoBehaviour,IDependent
         Util.CallMethod("ToolsCtrl", "CreateInstallElements", trans, string.Empty);
         Util.CallMethod("ToolsCtrl", "AnZhuangInit");
 
-        var inst = sortedInstalls[currentIndex];
-        inst.Begin();
+        sortedInstalls[currentIndex].Begin();
 
         // Entered with no target. ShowTargetInst later passes the part being dragged.
         m_TargetControl.InstallationMode(null);
     }
 
-    private void InstallionPractice()
+    private void InstallationPractice()
     {
         currentIndex = 0;
 
@@ -353,8 +350,7 @@ public class ProcessManager : MonoBehaviour,IDependent
     {
         if (currentIndex + 1 < sortedComps.Length)
         {
-            var sep1 = sortedComps[currentIndex + 1];
-            sep1.Begin();
+            sortedComps[currentIndex + 1].Begin();
             currentIndex++;
         }
     }
@@ -374,8 +370,7 @@ public class ProcessManager : MonoBehaviour,IDependent
     {
         if (currentIndex + 1 < sortedInstalls.Length)
         {
-            var ins = sortedInstalls[currentIndex + 1];
-            ins.Begin();
+            sortedInstalls[currentIndex + 1].Begin();
             currentIndex++;
         }
     }
@@ -424,23 +419,22 @@ public class ProcessManager : MonoBehaviour,IDependent
         // tName must look like "button,2", which gives step 2. Without a comma, indexing strs[1]
         // throws. A non-numeric part makes int.Parse throw.
         string[] strs = tName.Split(',');//tName = "button,2",现在用逗号来拆分成两个字符串
-        string num = strs[1];//提取出2（字符串）
-        int command = int.Parse(num);//改为为int型
+        int step = int.Parse(strs[1]);//提取出2，改为int型
 
         foreach (var kv in m_Data.InstallationColl)
         {
-            if (kv.Value.Step == command)
+            if (kv.Value.Step == step)
             {
 
-                Installation inins = kv.Value;
+                Installation installation = kv.Value;
 
                 // The first uncontrollable match ends the whole search.
-                if (!inins.CanControlled())
+                if (!installation.CanControlled())
                     return;
 
-                inins.ShowTarget();
+                installation.ShowTarget();
 
-                m_TargetControl.InstallationMode(inins);
+                m_TargetControl.InstallationMode(installation);
             }
         }//拖拽安装目标的时候，实现原有目标的复现         
     }

@@ -57,9 +57,9 @@ namespace Utils
         /// </summary>
         public static Vector2 WorldToCanvas(Camera main, Camera uiCam, Vector3 wpos, RectTransform uiParent)
         {
-            // The result is in screen pixels. Only x and y are used.
-            var viewportPos = main.WorldToScreenPoint(wpos);
-            var screenPos = new Vector2(viewportPos.x, viewportPos.y);
+            // Only x and y are used.
+            var screenPoint = main.WorldToScreenPoint(wpos);
+            var screenPos = new Vector2(screenPoint.x, screenPoint.y);
             Vector2 localPos;
             // uiCam is passed as null for a Screen Space Overlay canvas. The result is in
             // uiParent's local space.
@@ -89,9 +89,9 @@ namespace Utils
             var sps = new List<Sprite>();
             for (int i = 0; i < urls.Length; i++)
             {
-                var noUniStr = urls[i];
+                var url = urls[i];
 
-                WWW www = new WWW(noUniStr);
+                WWW www = new WWW(url);
                 while (!www.isDone)
                 {
                     yield return null;
@@ -111,7 +111,7 @@ namespace Utils
                 // Centre pivot at 100 pixels per unit. The name is the text after the last '/', so
                 // ".../img/a.png" becomes "a.png".
                 Sprite spriteToUse = Sprite.Create(texture, rec, new Vector2(0.5f, 0.5f), 100);
-                var spg = noUniStr.Split('/');
+                var spg = url.Split('/');
                 spriteToUse.name = spg[spg.Length - 1];
                 sps.Add(spriteToUse);
 
@@ -127,8 +127,7 @@ namespace Utils
             if (string.IsNullOrEmpty(url))
                 yield break;
 
-            var noUniStr = url;
-            WWW www = new WWW(noUniStr);
+            WWW www = new WWW(url);
 
             while (!www.isDone)
             {
